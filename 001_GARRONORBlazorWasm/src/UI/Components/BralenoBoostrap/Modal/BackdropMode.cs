@@ -1,0 +1,11 @@
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+
+/// <summary>
+/// On, Off and Static select the modal backdrop behaviour.
+/// </summary>
+public enum BackdropMode
+{
+	On,
+	Off,
+	Static,
+}
