@@ -222,7 +222,7 @@ public class BralenoDataSetHelper
 		{
 			Album = mediaTag.Album,
 			DiscNum = mediaTag.DiscNum,
-			TrackNum = mediaTag.DiscNum,
+			TrackNum = mediaTag.TrackNum,
 			Title = mediaTag.Title,
 			Artist = mediaTag.Artist,
 			Duration = mediaTag.Duration,
