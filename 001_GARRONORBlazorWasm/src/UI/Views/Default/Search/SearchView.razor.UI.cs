@@ -286,12 +286,12 @@ public partial class SearchView
                     __builder.OpenElement(159, "td");
                     __builder.OpenElement(160, "div");
                     __builder.AddAttribute(161, "class", "text-nowrap");
-                    __builder.AddContent(162, HumanReadHelper.SecondToDur(tr.Tag.Duration));
+                    __builder.AddContent(162, HumanReadHelper.SecondToDur(tr.Tag?.Duration));
                     __builder.CloseElement();
                     __builder.AddMarkupContent(163, "\r\n                                            ");
                     __builder.OpenElement(164, "div");
                     __builder.AddAttribute(165, "class", "text-nowrap text-muted");
-                    __builder.AddContent(166, HumanReadHelper.BytesToFileSize(tr.Tag.Length));
+                    __builder.AddContent(166, HumanReadHelper.BytesToFileSize(tr.Tag?.Length));
                     __builder.CloseElement();
                     __builder.CloseElement();
                     __builder.AddMarkupContent(167, "\r\n                                        ");

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace GARRONOR.BlazorWasm.UI.Views.Default.Search;
 
+[Route("/Search")]
 public partial class SearchView : ViewBase
 {
     /// <summary>
