@@ -7,7 +7,7 @@ public static class ExtenstionMetohd
 	/// null or empty, for which callers render their "No result" or "- empty -" row.
 	/// </summary>
 	public static IEnumerable<T?> KeepNoEmpty<T>(this IEnumerable<T>? source)
-		=> source?.Any() == true ? source : new T?[] { default };
+		=> source?.Any() == true ? (IEnumerable<T?>)source : new T?[] { default };
 
 	/// <summary>
 	/// Pairs each item with its zero-based position, for deconstructing loops.
