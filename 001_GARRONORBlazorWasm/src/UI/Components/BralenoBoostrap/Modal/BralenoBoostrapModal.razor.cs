@@ -18,9 +18,14 @@ public partial class BralenoBoostrapModal
     /// <summary>
     /// When true, the Esc key closes the modal.
     /// </summary>
-    [Parameter] public bool Keyboard { get => _options.Keyboard; set => _options.Keyboard = value; }
+    [Parameter] public bool Keyboard { get; set; }
 
     [Parameter] public RenderFragment? Title { get; set; }
     [Parameter] public RenderFragment? Body { get; set; }
     [Parameter] public RenderFragment? Footer { get; set; }
+
+    protected override void OnParametersSet()
+    {
+        _options.Keyboard = Keyboard;
+    }
 }
