@@ -9,6 +9,14 @@ public class SearchTests
 {
     static string Result(IRenderedComponent<SearchView> view) => view.Find("fieldset .mb-3").TextContent;
 
+    /// <summary>Waits until no search is running and the last one drew this line and row count.</summary>
+    static void WaitForResult(IRenderedComponent<SearchView> view, string text, int rows) => view.WaitForAssertion(() =>
+    {
+        Assert.DoesNotContain(view.FindAll("button"), b => b.TextContent == "Stop search");
+        Assert.Equal(text, Result(view));
+        Assert.Equal(rows, view.FindAll("tr.mouse-hilight").Count);
+    });
+
     [Fact]
     public async Task SearchJob_FiltersByExpressionAndSetAndFlagsMoreThanTwiceTheLimit()
     {
@@ -16,30 +24,29 @@ public class SearchTests
         host.Storage.SetItem("searchLimitCount", 2);
         var view = host.Render<SearchView>();
         var search = view.Find("input[type=search]");
+        WaitForResult(view, "Result for <NONE> on Main limit 2 of 4+", 2);
 
         search.Input("");
-        view.FindAll("button").Single(b => b.TextContent == "Search").Click();
-        view.WaitForAssertion(() => Assert.Equal("Result for <NONE> on Main limit 2 of 4+", Result(view)));
-        Assert.Equal(2, view.FindAll("tr.mouse-hilight").Count);
+        await view.FindAll("button").Single(b => b.TextContent == "Search").ClickAsync(new());
+        WaitForResult(view, "Result for <NONE> on Main limit 2 of 4+", 2);
 
-        view.Find("#limit-count-20").Change(20);
-        view.WaitForAssertion(() => Assert.Equal("Result for <NONE> on Main limit 20 of 5", Result(view)));
+        await view.Find("#limit-count-20").ChangeAsync(20);
+        WaitForResult(view, "Result for <NONE> on Main limit 20 of 5", 5);
         Assert.Equal(new[] { "Don't #1", "First", "Old Disc" }, view.FindAll("tr.table-primary .text-nowrap:first-child").Select(e => e.TextContent));
-        Assert.Equal(5, view.FindAll("tr.mouse-hilight").Count);
 
         search.Input(" RUN ");
-        search.TriggerEvent("onsearch", EventArgs.Empty);
-        view.WaitForAssertion(() => Assert.Equal("Result for RUN on Main limit 20 of 1", Result(view)));
+        await search.TriggerEventAsync("onsearch", EventArgs.Empty);
+        WaitForResult(view, "Result for RUN on Main limit 20 of 1", 1);
         Assert.Equal("Run", view.Find("span.text-danger").TextContent);
         Assert.Equal("http://localhost/media/lib-a/2021%20Don%27t%20%231/01%20Run.flac", view.Find("tr.mouse-hilight a").GetAttribute("href"));
 
-        view.Find("#stk-1").Change("AAC_Q1.00 x");
-        view.WaitForAssertion(() => Assert.Equal("Result for RUN on AAC_Q1.00 x limit 20 of 1", Result(view)));
+        await view.Find("#stk-1").ChangeAsync("AAC_Q1.00 x");
+        WaitForResult(view, "Result for RUN on AAC_Q1.00 x limit 20 of 1", 1);
         Assert.Contains("01%20Run.m4a", view.Find("tr.mouse-hilight a").GetAttribute("href"));
         Assert.Equal(("\"RUN\"", "\"AAC_Q1.00 x\""), (host.Storage.Items["searchExpression"], host.Storage.Items["searchTrackSetKey"]));
 
         // Coming back to the view shows the last result without searching again.
-        view.Find(".bi-window-stack").ParentElement!.Click();
+        await view.Find(".bi-window-stack").ParentElement!.ClickAsync(new());
         Assert.Contains("Don't #1", view.FindComponent<DiscDialog>().Find(".modal-title").TextContent);
         Assert.Equal("Result for RUN on AAC_Q1.00 x limit 20 of 1", Result(host.Render<SearchView>()));
     }
