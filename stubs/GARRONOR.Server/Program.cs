@@ -85,6 +85,8 @@ app.MapGet("lib_list/{lib}/{set}/playlist.m3u8", (HttpRequest req, string lib, s
 
 app.MapGet("admin/", (string? action, string? pass) =>
 {
+    // Routes ignore case and the trailing slash, so the app's own /Admin page lands here too: with no action it gets the app.
+    if (action is null) return Results.File("index.html", "text/html");
     if (string.IsNullOrEmpty(pass) || pass != password) return Results.StatusCode(StatusCodes.Status403Forbidden);
     bool? fully = action switch { "Reload" or "ReloadModules" => false, "ReloadFully" => true, _ => null };
     if (fully is null) return Results.BadRequest($"Unknown action {action}");
