@@ -30,12 +30,12 @@ public class ThemeAdminTests
     {
         using var host = new TestHost();
         var view = host.Render<AdminView>();
-        view.Find("input[type=password]").Input("s3cret");
+        view.Find("input[type=password]").Input("s3&c #1");
 
         foreach (var button in new[] { "Reload", "ReloadFully", "ReloadModules" })
             view.FindAll("button").Single(b => b.TextContent.Trim() == button).Click();
 
-        Assert.Equal(new[] { "admin/?action=Reload&pass=s3cret", "admin/?action=ReloadFully&pass=s3cret", "admin/?action=ReloadModules&pass=s3cret" },
+        Assert.Equal(new[] { "admin/?action=Reload&pass=s3%26c%20%231", "admin/?action=ReloadFully&pass=s3%26c%20%231", "admin/?action=ReloadModules&pass=s3%26c%20%231" },
             host.Server.Requests);
         var nav = (BunitNavigationManager)host.Get<NavigationManager>();
         Assert.Equal("http://localhost/", nav.Uri);

@@ -187,19 +187,20 @@ public class ApiClient
 	/// </summary>
 	public async Task ReloadBackEnd(string password, bool? flag)
 	{
-		// request
+		// request; the password is escaped so reserved characters such as "&" or "#" reach the server as typed
 		var url = flag switch
 		{
-			false => $"admin/?action=Reload&pass={password}",
-            true => $"admin/?action=ReloadFully&pass={password}",
-            null => $"admin/?action=ReloadModules&pass={password}",
+			false => $"admin/?action=Reload&pass={Uri.EscapeDataString(password)}",
+            true => $"admin/?action=ReloadFully&pass={Uri.EscapeDataString(password)}",
+            null => $"admin/?action=ReloadModules&pass={Uri.EscapeDataString(password)}",
 		};
 		var request = new HttpRequestMessage(HttpMethod.Get, url);
 		request.SetBrowserRequestCache(BrowserRequestCache.Default);
 
 		// response
 		var resp = await http.SendAsync(request);
-		// The response body is read but not returned, so callers get no result from the server.
+		// The response body is read but not returned; a refused reload (such as a wrong password) throws.
 		var content = await resp.Content.ReadAsStringAsync();
+		resp.EnsureSuccessStatusCode();
 	}
 }

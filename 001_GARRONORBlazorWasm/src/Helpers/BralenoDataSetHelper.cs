@@ -205,7 +205,7 @@ public class BralenoDataSetHelper
 		}
 		// Final report with the done flag; the counter has already reached numberOfDisc, so the
 		// fraction is 1.
-		await progress[2].SetProgress(currentDisc++ / (float)numberOfDisc, $"Parsing model {currentDisc}/{numberOfDisc}...OK", true);
+		await progress[2].SetProgress(currentDisc / (float)numberOfDisc, $"Parsing model {currentDisc}/{numberOfDisc}...OK", true);
 
 		// The dataset is assigned only after everything is built, so readers never see a partial
 		// model.
