@@ -18,7 +18,7 @@ public static class HumanReadHelper
         // wrapping at a day.
         var ts = TimeSpan.FromSeconds(sec.Value);
 
-        return ts.Hours > 0
+        return ts.TotalHours >= 1
             ? $"{Math.Floor(ts.TotalHours):00}:{ts.Minutes:00}:{ts.Seconds:00}"
             : $"{Math.Floor(ts.TotalMinutes):00}:{ts.Seconds:00}";
     }
