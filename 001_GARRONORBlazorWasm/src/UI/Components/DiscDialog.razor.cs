@@ -1,4 +1,4 @@
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 using GARRONOR.BlazorWasm.Models;
 
 namespace GARRONOR.BlazorWasm.UI.Components;
@@ -7,7 +7,7 @@ public partial class DiscDialog
 {
     private FeDisc? Disc { get; set; }
 
-    private BralenoBoostrapModal modalDisc { get; set; }
+    private BralenoBootstrapModal modalDisc { get; set; }
     private PlaylistAddDialog dlgPlaylistAdd { get; set; }
 
     private bool IsShown { get; set; }

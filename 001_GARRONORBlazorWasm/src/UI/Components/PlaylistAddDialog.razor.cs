@@ -1,7 +1,7 @@
 using Blazored.LocalStorage;
 using GARRONOR.BlazorWasm.Models;
 using GARRONOR.BlazorWasm.UI.Components.Bases;
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 
 using GARRONOR.BlazorWasm.Utility;
 
@@ -21,7 +21,7 @@ namespace GARRONOR.BlazorWasm.UI.Components
         /// button is clicked.
         /// </summary>
         private FeTrack PendingAddTrack { get; set; }
-        private BralenoBoostrapModal dlgMain { get; set; }
+        private BralenoBootstrapModal dlgMain { get; set; }
         private bool CreatingNewList { get; set; }
         private string NewListName { get; set; }
         private string NewListNameClass=>string.IsNullOrWhiteSpace(NewListName)? "is-invalid form-control" : "form-control";

@@ -1,12 +1,12 @@
 using System.Text;
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 using GARRONOR.Shared.Helpers;
 
 namespace GARRONOR.BlazorWasm.UI.Components;
 
 public partial class PlaylistExportDialog
 {
-    private BralenoBoostrapModal dlgMain { get; set; } = null!;
+    private BralenoBootstrapModal dlgMain { get; set; } = null!;
     private string? PlaylistName { get; set; }
     private string? M3U8Text { get; set; }
 

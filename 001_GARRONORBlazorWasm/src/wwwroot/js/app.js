@@ -1,4 +1,4 @@
-// The app's script: the JS side of the BralenoBoostrap components and the play-page helper.
+// The app's script: the JS side of the BralenoBootstrap components and the play-page helper.
 (function () {
     // One bridge per Bootstrap component: the instance and its listeners are kept by element id,
     // and the element's own shown/hidden events are relayed to the .NET component.
@@ -45,7 +45,7 @@
     }
 
     window.braleno = {
-        boostrap: {
+        bootstrap: {
             modal: bridge(bootstrap.Modal, "modal"),
             collapse: bridge(bootstrap.Collapse, "collapse")
         },

@@ -38,7 +38,7 @@ public class BralenoComponentBase : ComponentBase
 
     protected virtual string Prefix => "braleno";
     /// <summary>
-    /// Dots become dashes so the id is usable in the DOM, e.g. "braleno.boostrap" gives "braleno-boostrap-"
+    /// Dots become dashes so the id is usable in the DOM, e.g. "braleno.bootstrap" gives "braleno-bootstrap-"
     /// plus 32 hex digits of InstanceId.
     /// </summary>
     public string ElementId => Prefix.Replace(".", "-") + "-" + InstanceId.ToString("n");

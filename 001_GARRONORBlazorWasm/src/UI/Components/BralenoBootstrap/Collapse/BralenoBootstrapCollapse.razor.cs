@@ -1,12 +1,12 @@
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 using Microsoft.AspNetCore.Components;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Collapse;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Collapse;
 
 /// <summary>
-/// Bootstrap 5 collapse driven by window.braleno.boostrap.collapse; Show and Hide come from the base.
+/// Bootstrap 5 collapse driven by window.braleno.bootstrap.collapse; Show and Hide come from the base.
 /// </summary>
-public partial class BralenoBoostrapCollapse
+public partial class BralenoBootstrapCollapse
 {
     protected override string Prefix => base.Prefix + ".collapse";
 

@@ -1,4 +1,4 @@
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 
 /// <summary>
 /// Change tracking shared by option classes; subclasses set _isChanged in their setters.

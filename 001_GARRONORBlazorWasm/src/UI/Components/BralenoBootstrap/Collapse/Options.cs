@@ -1,7 +1,7 @@
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 using Newtonsoft.Json;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Collapse;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Collapse;
 
 /// <summary>
 /// Collapse options serialized to the JS side; the JSON name "toggle" is what the script receives.

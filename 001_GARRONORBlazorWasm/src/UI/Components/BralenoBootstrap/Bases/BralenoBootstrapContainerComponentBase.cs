@@ -3,12 +3,12 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using Newtonsoft.Json;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 
 /// <summary>
 /// Adds show/hide calls into JS and relays JS visibility events to OnShown and OnHidden.
 /// </summary>
-public class BralenoBoostrapContainerComponentBase<T, TOptions> : BralenoBoostrapComponentBase<T, TOptions> where T : class
+public class BralenoBootstrapContainerComponentBase<T, TOptions> : BralenoBootstrapComponentBase<T, TOptions> where T : class
                                             where TOptions : OptionsBase, new()
 {
     [Parameter] public EventCallback OnShown { get; set; } = EventCallback.Empty;

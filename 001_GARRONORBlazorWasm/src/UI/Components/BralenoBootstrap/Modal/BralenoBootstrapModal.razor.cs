@@ -1,12 +1,12 @@
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 using Microsoft.AspNetCore.Components;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 
 /// <summary>
-/// Bootstrap 5 modal driven by window.braleno.boostrap.modal; Show and Hide come from the base.
+/// Bootstrap 5 modal driven by window.braleno.bootstrap.modal; Show and Hide come from the base.
 /// </summary>
-public partial class BralenoBoostrapModal
+public partial class BralenoBootstrapModal
 {
     protected override string Prefix => base.Prefix + ".modal";
 

@@ -2,25 +2,25 @@ using GARRONOR.BlazorWasm.UI.Components.Bases;
 using Microsoft.JSInterop;
 using Newtonsoft.Json;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 
 /// <summary>
 /// Bridges a component to the JS module under Prefix: init once, sync on option change, dispose on
 /// teardown.
 /// </summary>
-public class BralenoBoostrapComponentBase<T, TOptions> : BralenoComponentBase, IAsyncDisposable where T : class
+public class BralenoBootstrapComponentBase<T, TOptions> : BralenoComponentBase, IAsyncDisposable where T : class
                                             where TOptions : OptionsBase, new()
 {
-    protected DotNetObjectReference<BralenoBoostrapComponentBase<T, TOptions>> dotNetRef { get; private set; }
+    protected DotNetObjectReference<BralenoBootstrapComponentBase<T, TOptions>> dotNetRef { get; private set; }
     protected TOptions _options = new();
-    public BralenoBoostrapComponentBase() : base()
+    public BralenoBootstrapComponentBase() : base()
     {
         // One reference per instance, created up front so it can be passed on first render and on
         // every later call.
         dotNetRef = DotNetObjectReference.Create(this);
     }
 
-    protected override string Prefix => base.Prefix + ".boostrap";
+    protected override string Prefix => base.Prefix + ".bootstrap";
 
     /// <summary>
     /// The element with ElementId exists only after the first render, so init cannot run earlier.

@@ -1,7 +1,7 @@
-using GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Bases;
+using GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Bases;
 using Newtonsoft.Json;
 
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 
 /// <summary>
 /// Modal options serialized to the JS side; with "keyboard" the Esc key closes the modal.

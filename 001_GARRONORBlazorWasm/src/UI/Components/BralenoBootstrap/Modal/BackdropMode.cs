@@ -1,4 +1,4 @@
-namespace GARRONOR.BlazorWasm.UI.Components.BralenoBoostrap.Modal;
+namespace GARRONOR.BlazorWasm.UI.Components.BralenoBootstrap.Modal;
 
 /// <summary>
 /// On, Off and Static select the modal backdrop behaviour.
