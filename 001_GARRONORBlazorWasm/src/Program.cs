@@ -22,7 +22,7 @@ public class Program
     {
         services.AddSingleton(http);
         services.AddSingleton<ApiClient>();
-        services.AddSingleton<BralenoDataSetSingleto>();
+        services.AddSingleton<BralenoDataSetSingleton>();
         services.AddSingleton<BralenoDataSetHelper>();
         services.AddSingleton<LocalStorageHelper>();
         services.AddSingleton<PlaylistHelper>();

@@ -31,7 +31,7 @@ public sealed class TestHost : BunitContext
 
     public T Get<T>() where T : notnull => Services.GetRequiredService<T>();
 
-    public BralenoDataSetSingleto DataSet => Get<BralenoDataSetSingleto>();
+    public BralenoDataSetSingleton DataSet => Get<BralenoDataSetSingleton>();
 
     public ProgressBar[] Bars()
         => Enumerable.Range(0, 3).Select(_ => Render<ProgressBar>(p => p.Add(x => x.Throttle, 0)).Instance).ToArray();

@@ -17,9 +17,9 @@ namespace GARRONOR.BlazorWasm.Helpers;
 public class BralenoDataSetHelper
 {
 	private readonly ApiClient api;
-	private readonly BralenoDataSetSingleto dataSet;
+	private readonly BralenoDataSetSingleton dataSet;
 
-	public BralenoDataSetHelper(ApiClient api, BralenoDataSetSingleto dataset)
+	public BralenoDataSetHelper(ApiClient api, BralenoDataSetSingleton dataset)
 	{
 		this.api = api;
 		this.dataSet = dataset;

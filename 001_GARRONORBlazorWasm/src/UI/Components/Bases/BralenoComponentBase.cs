@@ -16,7 +16,7 @@ public class BralenoComponentBase : ComponentBase
     protected ApiClient ApiClient { get; set; } = default!;
 
     [Inject]
-    protected BralenoDataSetSingleto DataSet { get; set; } = default!;
+    protected BralenoDataSetSingleton DataSet { get; set; } = default!;
 
     [Inject]
     protected LocalStorageHelper LocalStorage { get; set; } = default!;

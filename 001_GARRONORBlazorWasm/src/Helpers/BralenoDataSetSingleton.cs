@@ -5,7 +5,7 @@ namespace GARRONOR.BlazorWasm.Helpers;
 /// <summary>
 /// Holds the parsed model; arrays stay null until InitFeModulesAsync finishes.
 /// </summary>
-public class BralenoDataSetSingleto
+public class BralenoDataSetSingleton
 {
 	public FeTrack[] AllTracks { get; set; } = null!;
 	public FeTrackSet[] AllTracksSet { get; set; } = null!;
