@@ -71,6 +71,6 @@ public class BrowseTests
 
         await dialog.InvokeAsync(() => dialog.Instance.Show(host.Disc("First")));
         Assert.Equal(new[] { "Main" }, dialog.FindAll(".nav-link").Select(t => t.TextContent.Trim()));
-        Assert.Empty(dialog.FindComponents<DiscDialogBkSilder>());
+        Assert.Empty(dialog.FindComponents<DiscDialogBkSlider>());
     }
 }

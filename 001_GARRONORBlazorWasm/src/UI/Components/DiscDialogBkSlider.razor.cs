@@ -7,7 +7,7 @@ namespace GARRONOR.BlazorWasm.UI.Components;
 /// <summary>
 /// The booklet images of a disc as a carousel.
 /// </summary>
-public partial class DiscDialogBkSilder
+public partial class DiscDialogBkSlider
 {
     [Parameter, Required]
     public FeBk[] Bks { get; set; } = Array.Empty<FeBk>();
