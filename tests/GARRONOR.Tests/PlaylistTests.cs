@@ -54,8 +54,8 @@ public class PlaylistTests
         Assert.Equal(new[] { "Two", "Three" }, Names(view));
         Assert.DoesNotContain($"playlist-{ids[0]}", host.Storage.Items.Keys);
 
-        playlists.Deleteplaylist(ids[1]);
-        playlists.Deleteplaylist(ids[2]);
+        playlists.DeletePlaylist(ids[1]);
+        playlists.DeletePlaylist(ids[2]);
         Assert.Contains("No playlist created", view.Markup);
         host.Dispose();
     }

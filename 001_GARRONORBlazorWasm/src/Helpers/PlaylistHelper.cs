@@ -61,7 +61,7 @@ public class PlaylistHelper
         Changed?.Invoke();
     }
 
-    public void Deleteplaylist(Guid playlistId)
+    public void DeletePlaylist(Guid playlistId)
     {
         localStorage.Remove($"playlist-{playlistId}");
         var ps = PlayListLoadSave;

@@ -27,7 +27,7 @@ public partial class PlaylistView : IDisposable
     private async Task DeletePlaylist(Guid playlistId)
     {
         if (await JSRuntime.InvokeAsync<bool>("confirm", $"Delete playlist {PlaylistHelper.PlayListLoadSave.GetValueOrDefault(playlistId)}?"))
-            PlaylistHelper.Deleteplaylist(playlistId);
+            PlaylistHelper.DeletePlaylist(playlistId);
     }
 
     public void Dispose()
