@@ -1,6 +1,6 @@
 namespace GARRONOR.BlazorWasm.Utility;
 
-public static class ExtenstionMetohd
+public static class ExtensionMethod
 {
 	/// <summary>
 	/// Gives the items, or one default item (null, or a default KeyValuePair) when the sequence is
