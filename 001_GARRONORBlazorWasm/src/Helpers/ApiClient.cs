@@ -23,11 +23,10 @@ public class ApiClient
 
 	public async Task<LoadingProgress?> GetProgressAsync()
 	{
-        var url = $"metadata/progress.json";
+        var url = "metadata/progress.json";
 
         var resp = await http.GetAsync(url);        
-        var sr = await resp.Content.ReadFromJsonAsync<LoadingProgress>();        
-        return sr;
+        return await resp.Content.ReadFromJsonAsync<LoadingProgress>();
     }
 
     /// <summary>
@@ -44,7 +43,7 @@ public class ApiClient
     /// </summary>
     public async Task<Dictionary<string, Library>?> GetLibrariesAsync(ProgressBar[] progress)
 	{        
-        var url = $"metadata/file-set.json";
+        var url = "metadata/file-set.json";
 
         // 取得 checksum 做為比對依據啟用快取
         var checkSumUrl = url + "/checksum";
@@ -79,7 +78,7 @@ public class ApiClient
         while (true)
         {
             // Fraction read so far, e.g. 512 KB of 2 MB gives 0.25.
-            await progress[0].SetProgress((float)jsonStream.Position / (float)jsonStream.Length, $"Loading fileset {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...");
+            await progress[0].SetProgress((float)jsonStream.Position / jsonStream.Length, $"Loading fileset {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...");
             if (!jsonReader.Read())
             {
                 throw new JsonException($"Deserialization failed at line {jsonReader.LineNumber} position {jsonReader.LinePosition}.");
@@ -108,7 +107,7 @@ public class ApiClient
             libDict[libKey] = lib;
         }
         // The true argument marks the bar as finished after the last entry.
-        await progress[0].SetProgress((float)jsonStream.Position / (float)jsonStream.Length, $"Loading fileset {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...OK", true);
+        await progress[0].SetProgress((float)jsonStream.Position / jsonStream.Length, $"Loading fileset {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...OK", true);
         return libDict;
     }
 
@@ -118,7 +117,7 @@ public class ApiClient
 	/// </summary>
 	public async Task<Dictionary<string, MediaTag>?> GetMediaTagsAsync(ProgressBar[]? progress = null)
 	{        
-        var url = $"metadata/tag-dict.json";
+        var url = "metadata/tag-dict.json";
 
         // 取得 checksum 做為比對依據啟用快取
         var checkSumUrl = url + "/checksum";
@@ -148,7 +147,7 @@ public class ApiClient
         {
             if (progress != null)
             {
-                await progress[1].SetProgress((float)jsonStream.Position / (float)jsonStream.Length, $"Loading tags {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...");
+                await progress[1].SetProgress((float)jsonStream.Position / jsonStream.Length, $"Loading tags {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...");
             }
             if (!jsonReader.Read())
             {
@@ -171,12 +170,12 @@ public class ApiClient
             {
                 throw new JsonException($"Deserialization failed at line {jsonReader.LineNumber} position {jsonReader.LinePosition}.");
             }
-            var lib = serializer.Deserialize<MediaTag>(jsonReader);
-            tagDict[tagPath] = lib;
+            var tag = serializer.Deserialize<MediaTag>(jsonReader);
+            tagDict[tagPath] = tag;
         }
         if (progress != null)
         {
-            await progress[1].SetProgress((float)jsonStream.Position / (float)jsonStream.Length, $"Loading tags {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...OK", true);
+            await progress[1].SetProgress((float)jsonStream.Position / jsonStream.Length, $"Loading tags {HumanReadHelper.BytesToFileSize(jsonStream.Position)}/{HumanReadHelper.BytesToFileSize(jsonStream.Length)}...OK", true);
         }
 
         return tagDict;
@@ -200,7 +199,7 @@ public class ApiClient
 		// response
 		var resp = await http.SendAsync(request);
 		// The response body is read but not returned; a refused reload (such as a wrong password) throws.
-		var content = await resp.Content.ReadAsStringAsync();
+		await resp.Content.ReadAsStringAsync();
 		resp.EnsureSuccessStatusCode();
 	}
 }

@@ -36,23 +36,23 @@ public class BralenoDataSetHelper
 		// WhenAll has completed.
 		await Task.WhenAll(librariesT, mediaTagsT);
 
-		var by = librariesT.Result;
+		var libraries = librariesT.Result;
 		var mediaTags = mediaTagsT.Result;
 
 		string apiBase = api.BaseAddress.ToString();
 		var lstAllTrack = new List<FeTrack>();
 		var lstAllTrackSet = new List<FeTrackSet>();
 		var lstAllDisc = new List<FeDisc>();
-		var lstAllLibrry = new List<FeLibrary>();
+		var lstAllLibrary = new List<FeLibrary>();
 
 		int currentDisc = 0;
 		// Total disc count drives the progress fraction, e.g. disc 3 of 40 reports 2/40 = 0.05
 		// before parsing it.
-		int numberOfDisc = by.Sum(p => p.Value.Discs.Count);
-		foreach (var lib in by.OrderBy(p => p.Key))
+		int numberOfDisc = libraries.Sum(p => p.Value.Discs.Count);
+		foreach (var lib in libraries.OrderBy(p => p.Key))
 		{
 			var feLib = new FeLibrary() { Key = lib.Key, Name = lib.Value.Name };
-			lstAllLibrry.Add(feLib);
+			lstAllLibrary.Add(feLib);
 
 			List<FeDisc> lstDiscOfLib = new();
 			// Discs are listed in descending key order, unlike every other level, which is
@@ -212,7 +212,7 @@ public class BralenoDataSetHelper
 		dataSet.AllTracks = lstAllTrack.ToArray();
 		dataSet.AllTracksSet = lstAllTrackSet.ToArray();
 		dataSet.AllDisc = lstAllDisc.ToArray();
-		dataSet.AllLibrary = lstAllLibrry.ToArray();
+		dataSet.AllLibrary = lstAllLibrary.ToArray();
 	}
 
 	private static FeMediaTag? MappingTag(MediaTag? mediaTag)
