@@ -200,11 +200,11 @@ public partial class SearchView
         // Null before any search finishes and empty when nothing matched; both render no tables.
         if (resultEntries?.Length > 0)
         {
-            foreach (var i in resultEntries)
+            foreach (var entry in resultEntries)
             {
                 // Copied to a local so each button's lambda captures its own disc rather than the
                 // loop variable.
-                var disc = i.Key;
+                var disc = entry.Key;
                 __builder.OpenElement(107, "div");
                 __builder.AddAttribute(108, "class", "table-responsive");
                 __builder.OpenElement(109, "table");
@@ -224,12 +224,12 @@ public partial class SearchView
                 __builder.AddAttribute(121, "class", "w-100");
                 __builder.OpenElement(122, "div");
                 __builder.AddAttribute(123, "class", "text-nowrap");
-                __builder.AddContent(124, i.Key.Name);
+                __builder.AddContent(124, entry.Key.Name);
                 __builder.CloseElement();
                 __builder.AddMarkupContent(125, "\r\n                                        ");
                 __builder.OpenElement(126, "div");
                 __builder.AddAttribute(127, "class", "text-nowrap text-muted");
-                __builder.AddContent(128, i.Key.Lib.Name);
+                __builder.AddContent(128, entry.Key.Lib.Name);
                 __builder.CloseElement();
                 __builder.CloseElement();
                 __builder.AddMarkupContent(129, "\r\n                                    ");
@@ -246,7 +246,7 @@ public partial class SearchView
                 __builder.CloseElement();
                 __builder.CloseElement();
                 // Tracks within a disc are shown sorted by name regardless of scan order.
-                foreach (var tr in i.OrderBy(p => p.Name))
+                foreach (var tr in entry.OrderBy(p => p.Name))
                 {
                     __builder.OpenElement(137, "tr");
                     __builder.AddAttribute(138, "class", "mouse-hilight");
@@ -265,7 +265,7 @@ public partial class SearchView
                     __builder.AddAttribute(149, "href", tr.Path);
                     // All track links open in one named browser target, so each played track
                     // reuses the same window or tab.
-                    __builder.AddAttribute(150, "target", "_braleno_play_target");
+                    __builder.AddAttribute(150, "target", BralenoConst.PlayPageTarget);
                     __builder.OpenComponent<HighLightKeyword>(151);
                     __builder.AddAttribute(152, "Text", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(tr.GetTitleOrFilename()));
                     // Highlights the current expression, read again from local storage, which may
